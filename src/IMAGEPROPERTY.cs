@@ -1,0 +1,4 @@
+namespace TorriNia
+{
+    public enum IMAGEPROPERTY { NONE, LUMINANCEMAP };
+}
