@@ -66,8 +66,10 @@ namespace TorriNia
             values.Add(DCData_bit7);
 
             //plot model overall settings
-            var plotmodel = new PlotModel("Box-And-Whisker Plot", "Bits 0-7")
+            var plotmodel = new PlotModel
             {
+                Title = "Box-And-Whisker Plot",
+                Subtitle = "Bits 0-7",
                 LegendPlacement = LegendPlacement.Outside,
                 IsLegendVisible = false
             };
@@ -164,8 +166,10 @@ namespace TorriNia
                       Q1,
                       MEDIAN,
                       Q3,
-                      upperWhisker,
-                      outliers));
+                      upperWhisker)
+                    {
+                        Outliers = outliers
+                    });
                 }
             }
 

@@ -119,11 +119,11 @@ namespace TorriNia
                 PlotModel heatMap = new PlotModel();
                 if (selectedIndex < 8)
                 {
-                    heatMap = new PlotModel("Heatmap", "Bit " + MainWindow.ComboBoxBitNumberHeatmap.GetValue(selectedIndex));
+                    heatMap = new PlotModel { Title = "Heatmap", Subtitle = "Bit " + MainWindow.ComboBoxBitNumberHeatmap.GetValue(selectedIndex) };
                 }
                 else
                 {
-                    heatMap = new PlotModel("Heatmap", "Byte " + MainWindow.ComboBoxBitNumberHeatmap.GetValue(selectedIndex));
+                    heatMap = new PlotModel { Title = "Heatmap", Subtitle = "Byte " + MainWindow.ComboBoxBitNumberHeatmap.GetValue(selectedIndex) };
                 }
                 heatMap.PlotType = PlotType.Cartesian;
 

@@ -33,7 +33,7 @@ namespace TorriNia
 
         public HistogramSNMDegradationViewModel()
         {
-            PlotModel theModel = new PlotModel("Histogram", "SNM Degradation after 7 years");
+            PlotModel theModel = new PlotModel { Title = "Histogram", Subtitle = "SNM Degradation after 7 years" };
 
             ColumnSeries series1 = new ColumnSeries
             {
@@ -54,7 +54,7 @@ namespace TorriNia
                 labels[i] = PercentageOfDegradation[i].ToString("0.00") + "%";
             }
 
-            theModel.Axes.Add(new CategoryAxis("Category", labels)
+            var categoryAxis = new CategoryAxis
             {
                 Title = "Amount of Degradation after 7 years",
                 TitleFontSize = 12,
@@ -63,7 +63,9 @@ namespace TorriNia
                 GapWidth = 0,
                 IsZoomEnabled = false,  // Disable zoom
                 IsPanEnabled = false    // Disable panning
-            });
+            };
+            categoryAxis.Labels.AddRange(labels);
+            theModel.Axes.Add(categoryAxis);
 
             theModel.Axes.Add(new LinearAxis
             {

@@ -79,7 +79,7 @@ namespace TorriNia
             listOfLumaHistograms.Add(HistogramLumaDutycyclesBit6);
             listOfLumaHistograms.Add(HistogramLumaDutycyclesBit7);
 
-            PlotModel theModel = new PlotModel("Histogram", "Bit " + MainWindow.ComboBoxBitNumberHistogram.GetValue(selectedIndex));
+            PlotModel theModel = new PlotModel { Title = "Histogram", Subtitle = "Bit " + MainWindow.ComboBoxBitNumberHistogram.GetValue(selectedIndex) };
 
             ColumnSeries series1 = new ColumnSeries
             {
@@ -108,7 +108,7 @@ namespace TorriNia
                 }
             }
 
-            theModel.Axes.Add(new CategoryAxis("Category", labels)
+            var categoryAxis = new CategoryAxis
             {
                 Title = "Duty Cycle",
                 TitleFontSize = 12,
@@ -117,7 +117,9 @@ namespace TorriNia
                 GapWidth = 0,
                 IsZoomEnabled = false,  // Disable zoom
                 IsPanEnabled = false    // Disable panning
-            });
+            };
+            categoryAxis.Labels.AddRange(labels);
+            theModel.Axes.Add(categoryAxis);
 
             theModel.Axes.Add(new LinearAxis
             {

@@ -9,10 +9,11 @@ namespace TorriNia
 
         public MainViewModel()
         {
-            var myModel = new PlotModel("Simple example", "using OxyPlot");
+            var myModel = new PlotModel { Title = "Simple example", Subtitle = "using OxyPlot" };
 
-            var lineSerie1 = new LineSeries("Series 1")
+            var lineSerie1 = new LineSeries
             {
+                Title = "Series 1",
                 MarkerType = MarkerType.Circle,
             };
             lineSerie1.Points.Add(new DataPoint(0, 0));
@@ -21,8 +22,9 @@ namespace TorriNia
             lineSerie1.Points.Add(new DataPoint(30, 8));
             lineSerie1.Points.Add(new DataPoint(40, 15));
 
-            var lineSerie2 = new LineSeries("Series 2")
+            var lineSerie2 = new LineSeries
             {
+                Title = "Series 2",
                 MarkerType = MarkerType.Square,
             };
             lineSerie2.Points.Add(new DataPoint(0, 4));
@@ -31,8 +33,9 @@ namespace TorriNia
             lineSerie2.Points.Add(new DataPoint(30, 25));
             lineSerie2.Points.Add(new DataPoint(40, 5));
 
-            var lineSerie3 = new LineSeries("Series 3")
+            var lineSerie3 = new LineSeries
             {
+                Title = "Series 3",
                 MarkerType = MarkerType.Diamond,
             };
             lineSerie3.Points.Add(new DataPoint(0, 1));

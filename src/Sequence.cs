@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.IO;
-using OxyPlot;
 using System.Windows;
 using System.Drawing.Imaging;
 
