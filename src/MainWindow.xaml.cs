@@ -589,6 +589,7 @@ namespace TorriNia
                         zoombox.FitToBounds();
                         ribbon.SelectedTabIndex = 0;
 
+                        sequence.OnlyLuminance = frameSizeWindow.IsLuma || isLumaBySize;
                         fe.TotalFrames = TotalFrames;
                         integerUpDown_skip.Maximum = TotalFrames;
 
@@ -608,8 +609,13 @@ namespace TorriNia
                 else if (Extension.Equals(".csv"))
                 {
                     DisablePlaybackControls();
+                    if (memAccGrid != null)
+                    {
+                        imageCanvas.Children.Remove(memAccGrid);
+                    }
                     memAccGrid = new Macroblock_Grid(ImageWidth, ImageHeight);
                     memAccGrid.Draw_Memory_Accesses(filename);
+                    imageCanvas.Children.Add(memAccGrid);
                     // Open stats, e.g. memory stats
                 }
                 else if (Extension.Equals(".bmp") || Extension.Equals(".png") || Extension.Equals(".jpg"))
@@ -1470,6 +1476,11 @@ namespace TorriNia
                     imageCanvas.Children.Add(mbGrid16x16);
                     imageCanvas.Children.Add(mbGrid32x32);
                     imageCanvas.Children.Add(mbGrid64x64);
+                }
+
+                if (memAccGrid != null)
+                {
+                    imageCanvas.Children.Add(memAccGrid);
                 }
                 
                 zoombox.Content = imageCanvas;

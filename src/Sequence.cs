@@ -105,9 +105,9 @@ namespace TorriNia
             try
             {
                 fs = new FileStream(filename, FileMode.Open);
-                fs.Seek((long)(startFrame * 1.5 * width * height), SeekOrigin.Begin);
+                fs.Seek((long)(startFrame * BytesPerPixel * width * height), SeekOrigin.Begin);
                 fs.Read(data, 0, (int)((width*height*1.5)*NUMFRAMESINMEM));
-                totalFrames = (int)(fs.Length / (width * height * 1.5));
+                totalFrames = (int)(fs.Length / (width * height * BytesPerPixel));
                 fs.Close();
             }
             catch (Exception e)
@@ -131,9 +131,19 @@ namespace TorriNia
                 Load(Math.Max(frame - NUMFRAMESINMEM + 1, 0));
                 firstFrameInMem = Math.Max(frame - NUMFRAMESINMEM + 1, 0);
             }
-            int pos = (int)((frame - firstFrameInMem) * height * width * 1.5);
+            int pos = (int)((frame - firstFrameInMem) * height * width * BytesPerPixel);
             Array.Copy(data, pos, framedata_lum, 0, ysize);
             Array.Copy(data, pos, dataOri_lum, 0, ysize);
+            if (onlyLuminance)
+            {
+                // a luma-only frame has no chroma: show it as neutral grey
+                for (int i = 0; i < chromasize; i++)
+                {
+                    framedata_u[i] = 128;
+                    framedata_v[i] = 128;
+                }
+                return;
+            }
             Array.Copy(data, pos + ysize, framedata_u, 0, chromasize);
             Array.Copy(data, pos + ysize + chromasize, framedata_v, 0, chromasize);
         }
@@ -199,9 +209,9 @@ namespace TorriNia
         // convert from YUV value to RGB value to display in bitmap
         public static Color YuvToRgb(byte y, byte u, byte v)
         {
-            int C = (int)((1.164 * ((double)y - 16)) + (2.018 * ((double)v - 128)));
-            int D = (int)((1.164 * ((double)y - 16)) - (0.813 * ((double)u - 128)) - (0.391 * ((double)v - 128)));
-            int E = (int)((1.164 * ((double)y - 16)) + (1.596 * ((double)u - 128)));
+            int C = (int)((1.164 * ((double)y - 16)) + (1.596 * ((double)v - 128)));
+            int D = (int)((1.164 * ((double)y - 16)) - (0.391 * ((double)u - 128)) - (0.813 * ((double)v - 128)));
+            int E = (int)((1.164 * ((double)y - 16)) + (2.018 * ((double)u - 128)));
             if (C > 255) { C = 255; } else if (C < 0) { C = 0; }
             if (D > 255) { D = 255; } else if (D < 0) { D = 0; }
             if (E > 255) { E = 255; } else if (E < 0) { E = 0; }
@@ -226,7 +236,7 @@ namespace TorriNia
             try
             {
                 fs = new FileStream(this.filename, FileMode.Open);
-                fs.Seek((long)(frame * 1.5 * width * height), SeekOrigin.Begin);
+                fs.Seek((long)(frame * BytesPerPixel * width * height), SeekOrigin.Begin);
                 fs.Read(y, 0, (int)(width * height));
                 fs.Close();
             }
@@ -266,7 +276,14 @@ namespace TorriNia
             {
                 onlyLuminance = value;
                 needRedraw = true;
+                Load(0); // the frames' size and count change with the flag
             }
+        }
+
+        // bytes per pixel in the file: 1.5 for 4:2:0 frames, 1 for luma-only frames
+        private double BytesPerPixel
+        {
+            get { return onlyLuminance ? 1 : 1.5; }
         }
 
         public bool ShowY
