@@ -66,10 +66,10 @@ namespace Xceed.Wpf.Toolkit
             set { SetValue(FormatStringProperty, value); }
         }
 
-        /// <summary>Returns value moved by one increment, up or down.</summary>
-        protected abstract T Step(T value, T increment, bool up);
-
-        protected abstract bool TryParse(string text, out T value);
+        private static T FromDouble(double value)
+        {
+            return (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
+        }
 
         private static object CoerceValue(DependencyObject d, object baseValue)
         {
@@ -105,14 +105,14 @@ namespace Xceed.Wpf.Toolkit
 
         private void TakeText()
         {
-            T parsed;
+            double parsed;
             if (string.IsNullOrWhiteSpace(Text))
             {
                 Value = null;
             }
-            else if (TryParse(Text, out parsed))
+            else if (double.TryParse(Text, NumberStyles.Float, CultureInfo.CurrentCulture, out parsed))
             {
-                Value = parsed;
+                Value = FromDouble(parsed);
             }
             ShowValue();
         }
@@ -122,7 +122,8 @@ namespace Xceed.Wpf.Toolkit
             base.OnPreviewKeyDown(e);
             if (e.Key == Key.Up || e.Key == Key.Down)
             {
-                Value = Step(Value ?? default(T), Increment, e.Key == Key.Up);
+                double step = e.Key == Key.Up ? Convert.ToDouble(Increment) : -Convert.ToDouble(Increment);
+                Value = FromDouble(Convert.ToDouble(Value ?? default(T)) + step);
                 e.Handled = true;
             }
             else if (e.Key == Key.Enter)
@@ -143,32 +144,12 @@ namespace Xceed.Wpf.Toolkit
         public IntegerUpDown() : base(1)
         {
         }
-
-        protected override int Step(int value, int increment, bool up)
-        {
-            return up ? value + increment : value - increment;
-        }
-
-        protected override bool TryParse(string text, out int value)
-        {
-            return int.TryParse(text, NumberStyles.Integer, CultureInfo.CurrentCulture, out value);
-        }
     }
 
     public class DoubleUpDown : UpDownBase<double>
     {
         public DoubleUpDown() : base(1.0)
         {
-        }
-
-        protected override double Step(double value, double increment, bool up)
-        {
-            return up ? value + increment : value - increment;
-        }
-
-        protected override bool TryParse(string text, out double value)
-        {
-            return double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out value);
         }
     }
 
