@@ -322,16 +322,17 @@ namespace TorriNia
             RibbonWindow.Title = Path.GetFileName(seqfilename) + " - HEVC Analyzer";
             currentFrameTextBox.Text = CurrentFrame.ToString();
 
+            Macroblock_Grid oldGrid16x16 = mbGrid16x16, oldGrid32x32 = mbGrid32x32, oldGrid64x64 = mbGrid64x64;
             mbGrid16x16 = new Macroblock_Grid(width, height);
             mbGrid32x32 = new Macroblock_Grid(width, height);
             mbGrid64x64 = new Macroblock_Grid(width, height);
 
-            if (imageCanvas.Children.Contains(mbGrid16x16))
+            if (imageCanvas.Children.Contains(oldGrid16x16))
             {
-                mbGrid16x16.Remove_MacroBlock_Grid();
-                imageCanvas.Children.Remove(mbGrid16x16);
-                imageCanvas.Children.Remove(mbGrid32x32);
-                imageCanvas.Children.Remove(mbGrid64x64);
+                oldGrid16x16.Remove_MacroBlock_Grid();
+                imageCanvas.Children.Remove(oldGrid16x16);
+                imageCanvas.Children.Remove(oldGrid32x32);
+                imageCanvas.Children.Remove(oldGrid64x64);
 
                 if ((bool)drawGrid16x16.IsChecked)
                 {
