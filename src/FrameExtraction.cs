@@ -79,7 +79,7 @@ namespace TorriNia
                 {   //extraction of video
                     //calculate new frame number defined by skip
                     int number_of_frames = 0; //count frame to be extracted
-                    for (int i = 0; i < TotalFrames; i++) //check all frames within original video
+                    for (int i = 1; i <= TotalFrames; i++) //check all frames within original video, numbered from 1 as below
                     { //real frame number % number of frame to skip
                         if (skip == 1 || i % (Skip) == 1) //if skip = 1 -> all frames shoud be extracted
                         {
@@ -138,10 +138,10 @@ namespace TorriNia
                                         switch (Mode)
                                         {
                                             case 0:
-                                                destination.Write(readBuffer, 0, readBuffer.Length); //drain buffer bytes
+                                                destination.Write(readBuffer, 0, source_bytes); //drain buffer bytes
                                                 break;
                                             case 1:
-                                                destination.Write(readBuffer, 0, readBuffer.Length - (uvSize)); //skip chroma from read bytes
+                                                destination.Write(readBuffer, 0, Math.Min(source_bytes, readBuffer.Length - (uvSize))); //skip chroma from read bytes
                                                 break;
                                             default:
                                                 break;

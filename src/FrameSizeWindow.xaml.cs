@@ -320,47 +320,47 @@ namespace TorriNia
             //reset values
             width = height = 0;
 
-            if (filename.Contains("subqcif") || filename.Contains("sub-qcif") || filename.Contains("sqcif"))
+            if (filename.Contains("subqcif") || filename.Contains("sub-qcif") || filename.Contains("sqcif") || filename.Contains("SUBQCIF") || filename.Contains("SUB-QCIF") || filename.Contains("SQCIF"))
             {
                 CIF_accessor = 0;
             }
-            else if (filename.Contains("qsif"))
+            else if (filename.Contains("qsif") || filename.Contains("QSIF"))
             {
                 CIF_accessor = 1;
             }
-            else if (filename.Contains("qcif+") || filename.Contains("qcif_plus"))
+            else if (filename.Contains("qcif+") || filename.Contains("qcif_plus") || filename.Contains("QCIF+") || filename.Contains("QCIF_plus"))
             {
                 CIF_accessor = 3;
             }
-            else if (filename.Contains("qcif"))
+            else if (filename.Contains("qcif") || filename.Contains("QCIF"))
             {
                 CIF_accessor = 2;
             }
-            else if (filename.Contains("2cif"))
+            else if (filename.Contains("2cif") || filename.Contains("2CIF"))
             {
                 CIF_accessor = 6;
             }
-            else if (filename.Contains("dcif"))
+            else if (filename.Contains("dcif") || filename.Contains("DCIF"))
             {
                 CIF_accessor = 7;
             }
-            else if (filename.Contains("4sif"))
+            else if (filename.Contains("4sif") || filename.Contains("4SIF"))
             {
                 CIF_accessor = 8;
             }
-            else if (filename.Contains("4cif"))
+            else if (filename.Contains("4cif") || filename.Contains("4CIF"))
             {
                 CIF_accessor = 9;
             }
-            else if (filename.Contains("9cif"))
+            else if (filename.Contains("9cif") || filename.Contains("9CIF"))
             {
                 CIF_accessor = 10;
             }
-            else if (filename.Contains("16cif"))
+            else if (filename.Contains("16cif") || filename.Contains("16CIF"))
             {
                 CIF_accessor = 11;
             }
-            else if (filename.Contains("sif"))
+            else if (filename.Contains("sif") || filename.Contains("SIF"))
             {
                 CIF_accessor = 4;
             }
@@ -485,7 +485,7 @@ namespace TorriNia
                     {
                         //first search the width
                         int j = i - 1;
-                        for (; j > 0 && Char.IsDigit(filename[j]); j--) ; //finding the number.
+                        for (; j >= 0 && Char.IsDigit(filename[j]); j--) ; //finding the number.
                         if (i != j)
                         {
                             string str_width = filename.Substring(j + 1, i - j - 1);

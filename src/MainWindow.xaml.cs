@@ -313,6 +313,7 @@ namespace TorriNia
 
         private void ShowFile(string seqfilename, int width, int height)
         {
+            sequence.Dispose();
             sequence = new Sequence(seqfilename, width, height);
             imageCanvas.Height = height;
             imageCanvas.Width = width;
@@ -341,6 +342,14 @@ namespace TorriNia
                 else
                 {
                     mbGrid16x16.Remove_MacroBlock_Grid();
+                }
+                if ((bool)drawGrid32x32.IsChecked)
+                {
+                    mbGrid32x32.Draw_MacroBlock_Grid_32x32();
+                }
+                if ((bool)drawGrid64x64.IsChecked)
+                {
+                    mbGrid64x64.Draw_MacroBlock_Grid_64x64();
                 }
             }
             imageCanvas.Children.Add(mbGrid16x16);
@@ -535,6 +544,10 @@ namespace TorriNia
                     FrameSizeWindow frameSizeWindow = new FrameSizeWindow(filename);
                     frameSizeWindow.Owner = this;
                     bool? dialogResult = frameSizeWindow.ShowDialog();
+                    if (dialogResult != true)
+                    {
+                        return;
+                    }
 
                     DefaultMemoryWidth = frameSizeWindow.SeqWidth;
                     DefaultMemoryHeight = frameSizeWindow.SeqHeight;
@@ -746,6 +759,8 @@ namespace TorriNia
         /// </summary>
         private void Save_Click(object sender, RoutedEventArgs e)
         {
+            // Save current the transform used on form the element
+            Transform transform = imageCanvas.LayoutTransform;
             try
             {
                 //File save options.
@@ -754,9 +769,7 @@ namespace TorriNia
 
                 if (dialog.ShowDialog().Value)
                 {
-                    // Save current the transform used on form the element and
-                    // then remove it to get accurate rendering
-                    Transform transform = imageCanvas.LayoutTransform;
+                    // Remove the transform to get accurate rendering
                     imageCanvas.LayoutTransform = null;
                     // Get the size of item to be printed
                     Size size = new Size(imageCanvas.ActualWidth, imageCanvas.ActualHeight);
@@ -804,8 +817,10 @@ namespace TorriNia
                     imageCanvas.LayoutTransform = transform;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                imageCanvas.LayoutTransform = transform;
+                Xceed.Wpf.Toolkit.MessageBox.Show(ex.Message, "Saving failed!", MessageBoxButton.OK, MessageBoxImage.Warning);
             }
         }
 
@@ -962,9 +977,9 @@ namespace TorriNia
                 // Show it on the display.
                 currentImage.Source = sequence.currentBitmap.ToImageSource();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Xceed.Wpf.Toolkit.MessageBox.Show(ex.Message, "Displaying failed!", MessageBoxButton.OK, MessageBoxImage.Warning);
             }
         }
 
@@ -986,9 +1001,9 @@ namespace TorriNia
                 // Show it on the display.
                 currentImage.Source = sequence.currentBitmap.ToImageSource();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Xceed.Wpf.Toolkit.MessageBox.Show(ex.Message, "Displaying failed!", MessageBoxButton.OK, MessageBoxImage.Warning);
             }
         }
 
@@ -1010,9 +1025,9 @@ namespace TorriNia
                 // Show it on the display.
                 currentImage.Source = sequence.currentBitmap.ToImageSource();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Xceed.Wpf.Toolkit.MessageBox.Show(ex.Message, "Displaying failed!", MessageBoxButton.OK, MessageBoxImage.Warning);
             }
         }
 
@@ -1100,9 +1115,9 @@ namespace TorriNia
                     // Set boxplot as initial plotting option
                     BoxplotRadioButton.IsChecked = true;
                 }
-                catch
+                catch (Exception ex)
                 {
-                    Console.WriteLine("File for SNM computation was not opened");
+                    Xceed.Wpf.Toolkit.MessageBox.Show(ex.GetBaseException().Message, "SNM computation failed!", MessageBoxButton.OK, MessageBoxImage.Warning);
                 }
             }
             else
@@ -1212,7 +1227,7 @@ namespace TorriNia
             if (File.Exists(settingsName))
             {
                 using (BinaryReader binReader =
-                    new BinaryReader(File.Open(settingsName, FileMode.Open)))
+                    new BinaryReader(File.Open(settingsName, FileMode.Open, FileAccess.Read)))
                 {
                     float opacity = binReader.ReadSingle();
                     string path = binReader.ReadString();

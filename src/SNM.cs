@@ -691,7 +691,7 @@ namespace TorriNia
             }
             else
             {
-                Console.WriteLine("\n******THERE IS A WRONG DutyCycle %f\n", DC);
+                Console.WriteLine("\n******THERE IS A WRONG DutyCycle {0}\n", DC);
             }
         }
 
@@ -759,7 +759,7 @@ namespace TorriNia
                 return (uint)(HistogramGranularity - 1);
             }
 
-            Console.WriteLine("\n******THERE IS A WRONG DutyCycle %f\n", DC);
+            Console.WriteLine("\n******THERE IS A WRONG DutyCycle {0}\n", DC);
             return 0;
         }
         /// <summary>
@@ -949,6 +949,7 @@ namespace TorriNia
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
+                throw;
             }
         }
 
@@ -1200,6 +1201,8 @@ namespace TorriNia
                         // The loop ends when Read returns 0 at the end of the file.
                         while ((totalNumber = fileChunkRead.Read(chunkread, 0, chunkread.Length)) > 0)
                         {
+                            // A short last chunk leaves no bytes of the previous chunk behind.
+                            Array.Clear(chunkread, totalNumber, chunkread.Length - totalNumber);
                             BitArray b = new BitArray(chunkread);
                             // After mirroring, index byte * 8 holds the most significant bit. The
                             // later pass relies on this order when it takes dutycycle[j] as bit 7.

@@ -79,6 +79,7 @@ namespace TorriNia
                     fs.Write(framedata_v, 0, chromasize);
                 }
                 fs.Close();
+                Process(currentFrame); // the bitmap shows the current frame again
             }
             catch (Exception e)
             {
@@ -104,7 +105,7 @@ namespace TorriNia
             FileStream fs;
             try
             {
-                fs = new FileStream(filename, FileMode.Open);
+                fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
                 fs.Seek((long)(startFrame * BytesPerPixel * width * height), SeekOrigin.Begin);
                 fs.Read(data, 0, (int)((width*height*1.5)*NUMFRAMESINMEM));
                 totalFrames = (int)(fs.Length / (width * height * BytesPerPixel));
@@ -164,7 +165,7 @@ namespace TorriNia
         // display the frame, fill in the bitmap with frame YUV values
         public unsafe void Process(int frame)
         {
-            if (frame < 0 || frame > totalFrames) { return; }
+            if (frame < 0 || frame >= totalFrames) { return; }
 
             getFrameData(frame);
             byte Y, U, V;
@@ -198,6 +199,7 @@ namespace TorriNia
                 }
             }
             bmp.UnlockBits(image);
+            if (zoomfactor != 1) { Zoom = zoomfactor; } // zoom the frame just drawn
         }
 
         // convert a color to its ARGB integer value
@@ -235,7 +237,7 @@ namespace TorriNia
             byte[] y = new byte[width * height];
             try
             {
-                fs = new FileStream(this.filename, FileMode.Open);
+                fs = new FileStream(this.filename, FileMode.Open, FileAccess.Read);
                 fs.Seek((long)(frame * BytesPerPixel * width * height), SeekOrigin.Begin);
                 fs.Read(y, 0, (int)(width * height));
                 fs.Close();
@@ -310,6 +312,7 @@ namespace TorriNia
             get { return zoomfactor; }
             set
             {
+                if (zoomedBmp != null) { zoomedBmp.Dispose(); }
                 zoomedBmp = new Bitmap(bmp, (int)(bmp.Width * value), (int)(bmp.Height * value));
                 zoomfactor = value;
                 needRedraw = true;
@@ -367,6 +370,11 @@ namespace TorriNia
         {
             if (!IsDisposed)
             {
+                if (disposedStatus)
+                {
+                    bmp.Dispose();
+                    if (zoomedBmp != null) { zoomedBmp.Dispose(); }
+                }
                 IsDisposed = true;
             }
         }

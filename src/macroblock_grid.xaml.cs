@@ -93,9 +93,10 @@ namespace TorriNia
             {
                 memAcc = parseCSV(filename);
 
-                for(int h=0;h<GridHeight;h++)
+                // Draw only the pixels that the file has lines for.
+                for(int h=0;h<GridHeight && (h * GridWidth) < memAcc.Count;h++)
                 {
-                    for(int w=0;w<GridWidth;w++)
+                    for(int w=0;w<GridWidth && (h * GridWidth) + w < memAcc.Count;w++)
                     {
                         string elem = "";
                         foreach (string str in memAcc[(h * GridWidth) + w]) 

@@ -190,6 +190,17 @@ namespace TorriNia.Tests
                 File.ReadAllText(Path.Combine(reports, "SNM_Degradation_Histogram.csv")));
         }
 
+        // A 6-byte file in a 4-byte memory: the second chunk holds two bytes, and the other two
+        // cells hold nothing set in it.
+        [Fact]
+        public void ShortLastChunkCountsOnlyItsOwnBytes()
+        {
+            SNM snm = Analysis(2, 2, new byte[] { 0xFF, 0xFF, 0xFF, 0xFF }, new byte[] { 0x00, 0x00 });
+            snm.SNM_Computation();
+
+            Assert.All(DutyCyclesByBit(), bit => Assert.Equal(new[] { 0.5f, 0.5f, 0.5f, 0.5f }, bit));
+        }
+
         [Fact]
         public void YearsPastTheAgingTablesFail()
         {

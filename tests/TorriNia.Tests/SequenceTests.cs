@@ -59,6 +59,20 @@ namespace TorriNia.Tests
             Assert.Equal(Luma(2), sequence.GetLumValues(2));
         }
 
+        // Another program reading the file lets others read it, but not write it.
+        [Fact]
+        public void FileThatOnlyAllowsReadingStillLoads()
+        {
+            WriteFrames(3, FrameSize);
+            using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                var sequence = new Sequence(file, Width, Height);
+
+                Assert.Equal(3, sequence.TotalFrames);
+                Assert.Equal(Luma(1), sequence.GetLumValues(1));
+            }
+        }
+
         [Theory]
         [InlineData(16, 128, 128, 0, 0, 0)]     // black
         [InlineData(81, 90, 240, 254, 0, 0)]    // red
