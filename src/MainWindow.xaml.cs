@@ -343,14 +343,8 @@ namespace TorriNia
                 {
                     mbGrid16x16.Remove_MacroBlock_Grid();
                 }
-                if ((bool)drawGrid32x32.IsChecked)
-                {
-                    mbGrid32x32.Draw_MacroBlock_Grid_32x32();
-                }
-                if ((bool)drawGrid64x64.IsChecked)
-                {
-                    mbGrid64x64.Draw_MacroBlock_Grid_64x64();
-                }
+                drawGrid32x32_Click(drawGrid32x32, null);
+                drawGrid64x64_Click(drawGrid64x64, null);
             }
             imageCanvas.Children.Add(mbGrid16x16);
             imageCanvas.Children.Add(mbGrid32x32);
