@@ -16,10 +16,9 @@ namespace TorriNia
             try
             {   //copy retrieved information of bitmap
                 //use retrieved address of bitmap information for creation of bitmap source object 
-                var bitmapSource = Imaging.CreateBitmapSourceFromHBitmap(
+                return Imaging.CreateBitmapSourceFromHBitmap(
                                 h, IntPtr.Zero, Int32Rect.Empty,
-                                BitmapSizeOptions.FromWidthAndHeight(bitmap.Width, bitmap.Height));
-                return bitmapSource; //return bitmap source object
+                                BitmapSizeOptions.FromWidthAndHeight(bitmap.Width, bitmap.Height)); //return bitmap source object
             }
             finally
             { 

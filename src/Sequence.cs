@@ -211,14 +211,13 @@ namespace TorriNia
         // convert from YUV value to RGB value to display in bitmap
         public static Color YuvToRgb(byte y, byte u, byte v)
         {
-            int C = (int)((1.164 * ((double)y - 16)) + (1.596 * ((double)v - 128)));
-            int D = (int)((1.164 * ((double)y - 16)) - (0.391 * ((double)u - 128)) - (0.813 * ((double)v - 128)));
-            int E = (int)((1.164 * ((double)y - 16)) + (2.018 * ((double)u - 128)));
+            int C = (int)((1.164 * (y - 16)) + (1.596 * (v - 128)));
+            int D = (int)((1.164 * (y - 16)) - (0.391 * (u - 128)) - (0.813 * (v - 128)));
+            int E = (int)((1.164 * (y - 16)) + (2.018 * (u - 128)));
             if (C > 255) { C = 255; } else if (C < 0) { C = 0; }
             if (D > 255) { D = 255; } else if (D < 0) { D = 0; }
             if (E > 255) { E = 255; } else if (E < 0) { E = 0; }
-            Color result = Color.FromArgb(C, D, E);
-            return result;
+            return Color.FromArgb(C, D, E);
         }
 
         // return the displayed pixel color at x, y coordinate
@@ -239,7 +238,7 @@ namespace TorriNia
             {
                 fs = new FileStream(this.filename, FileMode.Open, FileAccess.Read);
                 fs.Seek((long)(frame * BytesPerPixel * width * height), SeekOrigin.Begin);
-                fs.Read(y, 0, (int)(width * height));
+                fs.Read(y, 0, width * height);
                 fs.Close();
             }
             catch (Exception e) { return null; } // return null if no data found, then stop the plot process
