@@ -710,7 +710,7 @@ namespace TorriNia
 
             for (int i = 0; i < HistogramGranularity; i++)
             {
-                sw.Write("\t{0:F2}", (float)(i + 1) / (float)HistogramGranularity);
+                sw.Write("\t{0:F2}", (float)(i + 1) / HistogramGranularity);
             }
 
             sw.WriteLine();
@@ -769,15 +769,6 @@ namespace TorriNia
         /// </summary>
         private void WriteDutyCycleData()
         {
-            BoxPlotViewModel.DCData_bit0 = new float[MemorySize];
-            BoxPlotViewModel.DCData_bit1 = new float[MemorySize];
-            BoxPlotViewModel.DCData_bit2 = new float[MemorySize];
-            BoxPlotViewModel.DCData_bit3 = new float[MemorySize];
-            BoxPlotViewModel.DCData_bit4 = new float[MemorySize];
-            BoxPlotViewModel.DCData_bit5 = new float[MemorySize];
-            BoxPlotViewModel.DCData_bit6 = new float[MemorySize];
-            BoxPlotViewModel.DCData_bit7 = new float[MemorySize];
-
             // BoxPlotViewModel is assigned this instance's DCData arrays, which ResetHistograms
             // leaves untouched.
             BoxPlotViewModel.DCData_bit0 = DCData_bit0;
@@ -835,36 +826,36 @@ namespace TorriNia
 
                 swall.WriteLine(";Bit_0;Bit_1;Bit_2;Bit_3;Bit_4;Bit_5;Bit_6;Bit_7");
 
-                int Llength = HistogramLumaDutycyclesBit0.Length;
-                string space;
+                int binCount = HistogramLumaDutycyclesBit0.Length;
+                string binLabel;
                 for (int i = 0; i < HistogramGranularity; i++)
                 {
-                    // Labels use the array length L: bin i reads [i/L - (i+1)/L), and the last bin
+                    // Labels use the bin count L: bin i reads [i/L - (i+1)/L), and the last bin
                     // closes with ] because ReturnDutycycleArrayIndex puts exactly 1 there. With 4
                     // bins the labels are [0 - 0.25), [0.25 - 0.5), [0.5 - 0.75) and [0.75 - 1].
-                    if (i != Llength - 1)
+                    if (i != binCount - 1)
                     {
-                        space = "[" + Math.Round(((double)i / Llength), 2) + " - " + Math.Round(((double)(i + 1) / Llength), 2) + ")";
+                        binLabel = "[" + Math.Round(((double)i / binCount), 2) + " - " + Math.Round(((double)(i + 1) / binCount), 2) + ")";
                     }
                     else
                     {
-                        space = "[" + Math.Round(((double)i / Llength), 2) + " - " + Math.Round(((double)(i + 1) / Llength), 2) + "]";
+                        binLabel = "[" + Math.Round(((double)i / binCount), 2) + " - " + Math.Round(((double)(i + 1) / binCount), 2) + "]";
                     }
 
                     // The label is a string, so {0:F2} writes it unchanged; the bin count follows
                     // the semicolon.
-                    swbit0.WriteLine("{0:F2};" + HistogramLumaDutycyclesBit0[i], space);
-                    swbit1.WriteLine("{0:F2};" + HistogramLumaDutycyclesBit1[i], space);
-                    swbit2.WriteLine("{0:F2};" + HistogramLumaDutycyclesBit2[i], space);
-                    swbit3.WriteLine("{0:F2};" + HistogramLumaDutycyclesBit3[i], space);
-                    swbit4.WriteLine("{0:F2};" + HistogramLumaDutycyclesBit4[i], space);
-                    swbit5.WriteLine("{0:F2};" + HistogramLumaDutycyclesBit5[i], space);
-                    swbit6.WriteLine("{0:F2};" + HistogramLumaDutycyclesBit6[i], space);
-                    swbit7.WriteLine("{0:F2};" + HistogramLumaDutycyclesBit7[i], space);
+                    swbit0.WriteLine("{0:F2};" + HistogramLumaDutycyclesBit0[i], binLabel);
+                    swbit1.WriteLine("{0:F2};" + HistogramLumaDutycyclesBit1[i], binLabel);
+                    swbit2.WriteLine("{0:F2};" + HistogramLumaDutycyclesBit2[i], binLabel);
+                    swbit3.WriteLine("{0:F2};" + HistogramLumaDutycyclesBit3[i], binLabel);
+                    swbit4.WriteLine("{0:F2};" + HistogramLumaDutycyclesBit4[i], binLabel);
+                    swbit5.WriteLine("{0:F2};" + HistogramLumaDutycyclesBit5[i], binLabel);
+                    swbit6.WriteLine("{0:F2};" + HistogramLumaDutycyclesBit6[i], binLabel);
+                    swbit7.WriteLine("{0:F2};" + HistogramLumaDutycyclesBit7[i], binLabel);
 
                     swall.WriteLine("{0:F2};" + HistogramLumaDutycyclesBit0[i] + ";" + HistogramLumaDutycyclesBit1[i] + ";"
                         + HistogramLumaDutycyclesBit2[i] + ";" + HistogramLumaDutycyclesBit3[i] + ";" + HistogramLumaDutycyclesBit4[i] + ";"
-                        + HistogramLumaDutycyclesBit5[i] + ";" + HistogramLumaDutycyclesBit6[i] + ";" + HistogramLumaDutycyclesBit7[i], space);
+                        + HistogramLumaDutycyclesBit5[i] + ";" + HistogramLumaDutycyclesBit6[i] + ";" + HistogramLumaDutycyclesBit7[i], binLabel);
                 }
             }
         }
@@ -943,7 +934,7 @@ namespace TorriNia
                 }
 
                 // Try to create the directory.
-                DirectoryInfo di = Directory.CreateDirectory(directory + "\\SNM_Y_" + nameWithoutPathAndExtension);
+                Directory.CreateDirectory(directory + "\\SNM_Y_" + nameWithoutPathAndExtension);
 
             }
             catch (Exception e)
@@ -1142,8 +1133,8 @@ namespace TorriNia
 
                 CreateSubDirectory();
 
-                double tmp = 0, mean = 0, variance = 0, stdev = 0;
-                int calc = 0;
+                double mean = 0, sumOfSquares = 0, variance = 0, stdev = 0;
+                int cellsInRange = 0;
                 int Matrix_Size = MemorySize * 8;
 
                 // calc_SNM later repoints snm at one of the seven-entry tables, so Years above
@@ -1193,16 +1184,16 @@ namespace TorriNia
                 {
                     using (FileStream fileChunkRead = new FileStream(Path, FileMode.Open, FileAccess.Read))
                     {
-                        int totalNumber;
-                        int newRows;
-                        int resetWidth;
+                        int bytesRead;
+                        int rowsLeft;
+                        int bitColumnsLeft;
                         int newBalancingMode;
 
                         // The loop ends when Read returns 0 at the end of the file.
-                        while ((totalNumber = fileChunkRead.Read(chunkread, 0, chunkread.Length)) > 0)
+                        while ((bytesRead = fileChunkRead.Read(chunkread, 0, chunkread.Length)) > 0)
                         {
                             // A short last chunk leaves no bytes of the previous chunk behind.
-                            Array.Clear(chunkread, totalNumber, chunkread.Length - totalNumber);
+                            Array.Clear(chunkread, bytesRead, chunkread.Length - bytesRead);
                             BitArray b = new BitArray(chunkread);
                             // After mirroring, index byte * 8 holds the most significant bit. The
                             // later pass relies on this order when it takes dutycycle[j] as bit 7.
@@ -1234,12 +1225,12 @@ namespace TorriNia
                             int c3 = 0;
                             int c4 = 0;
 
-                            // newRows and resetWidth hold the rows and bit columns not yet
+                            // rowsLeft and bitColumnsLeft hold the rows and bit columns not yet
                             // covered, so the last tile in each direction is cut to what remains.
-                            newRows = Height;
+                            rowsLeft = Height;
                             for (int j = 0; j < Height; j += BlockHeight)
                             {
-                                resetWidth = Width * 8;
+                                bitColumnsLeft = Width * 8;
                                 for (int k = 0; k < Width * 8; k += BlockWidth)
                                 {
                                     bitPosition = new int[] { j, k };
@@ -1247,29 +1238,29 @@ namespace TorriNia
                                     // Edge example: Width 3 gives 24 bit columns. With BlockWidth
                                     // 10, tiles start at columns 0, 10 and 20 with 24, 14 and 4
                                     // columns left, so the third tile is 4 wide.
-                                    if ((newRows < BlockHeight) && (resetWidth < BlockWidth))
+                                    if ((rowsLeft < BlockHeight) && (bitColumnsLeft < BlockWidth))
                                     {
                                         c1 += 1;
-                                        LocalPattern(b, bitPosition, resetWidth, newRows, newBalancingMode, chunkCounter);
+                                        LocalPattern(b, bitPosition, bitColumnsLeft, rowsLeft, newBalancingMode, chunkCounter);
                                     }
-                                    else if (resetWidth < BlockWidth)
+                                    else if (bitColumnsLeft < BlockWidth)
                                     {
                                         c2 += 1;
-                                        LocalPattern(b, bitPosition, resetWidth, BlockHeight, newBalancingMode, chunkCounter);
+                                        LocalPattern(b, bitPosition, bitColumnsLeft, BlockHeight, newBalancingMode, chunkCounter);
                                     }
-                                    else if (newRows < BlockHeight)
+                                    else if (rowsLeft < BlockHeight)
                                     {
                                         c3 += 1;
-                                        LocalPattern(b, bitPosition, BlockWidth, newRows, newBalancingMode, chunkCounter);
+                                        LocalPattern(b, bitPosition, BlockWidth, rowsLeft, newBalancingMode, chunkCounter);
                                     }
                                     else
                                     {
                                         c4 += 1;
                                         LocalPattern(b, bitPosition, BlockWidth, BlockHeight, newBalancingMode, chunkCounter);
                                     }
-                                    resetWidth -= BlockWidth;
+                                    bitColumnsLeft -= BlockWidth;
                                 }
-                                newRows -= BlockHeight;
+                                rowsLeft -= BlockHeight;
                             }
 
                             // chunkCounter supplies both mode 2's shift and the BalancingRate
@@ -1348,41 +1339,40 @@ namespace TorriNia
                             {
                                 histogram[ReturnDutycycleArrayIndex(dutycycle[j + i])]++;
 
-                                tmp = tmp + dutycycle[j + i];
+                                mean = mean + dutycycle[j + i];
                                 // Cells equal to either range end count as inside.
                                 if ((dutycycle[j + i] >= Low_Range) && (dutycycle[j + i] <= High_Range))
                                 {
-                                    calc = calc + 1;
+                                    cellsInRange = cellsInRange + 1;
                                 }
 
                                 // Besides setting snm, calc_SNM bumps the field counters.
                                 calc_SNM(dutycycle[j + i]);
 
                                 // Exact equality works here because snm refers to one of the
-                                // tables and each constant equals that table's entry 6. The chain
-                                // therefore identifies which band calc_SNM chose, checking table1
-                                // first.
-                                if (snm[6] == 0.1979999989271164)
+                                // tables and their entries 6 differ. The chain therefore
+                                // identifies which band calc_SNM chose, checking table1 first.
+                                if (snm[6] == snmTable1[6])
                                 {
                                     counter1 = counter1 + 1;
                                 }
-                                else if (snm[6] == 0.22300000488758087)
+                                else if (snm[6] == snmTable2[6])
                                 {
                                     counter2 = counter2 + 1;
                                 }
-                                else if (snm[6] == 0.2290000021457672)
+                                else if (snm[6] == snmTable3[6])
                                 {
                                     counter3 = counter3 + 1;
                                 }
-                                else if (snm[6] == 0.2329999953508377)
+                                else if (snm[6] == snmTable4[6])
                                 {
                                     counter4 = counter4 + 1;
                                 }
-                                else if (snm[6] == 0.23800000548362732)
+                                else if (snm[6] == snmTable5[6])
                                 {
                                     counter5 = counter5 + 1;
                                 }
-                                else if (snm[6] == 0.23899999260902405)
+                                else if (snm[6] == snmTable6[6])
                                 {
                                     counter6 = counter6 + 1;
                                 }
@@ -1409,24 +1399,23 @@ namespace TorriNia
                         }
                     }
 
-                    // tmp becomes the mean duty cycle, and SNM_AVERAGE the mean value per year,
-                    // across all MemorySize * 8 cells.
-                    tmp = tmp / (MemorySize * 8);
+                    // mean, so far the sum of all duty cycles, becomes their mean, and SNM_AVERAGE
+                    // the mean value per year, across all MemorySize * 8 cells.
+                    mean = mean / (MemorySize * 8);
 
                     for (int k = 0; k < Years; k++)
                     {
                         SNM_AVERAGE[k] = SNM_AVERAGE[k] / (MemorySize * 8);
                     }
 
-                    // Despite its name, mean accumulates the sum of squares here.
                     for (int j = 0; j < MemorySize * 8; j++)
                     {
-                        mean = mean + (dutycycle[j] * dutycycle[j]);
+                        sumOfSquares = sumOfSquares + (dutycycle[j] * dutycycle[j]);
                     }
 
                     // Variance is the mean of squares minus the squared mean: cells of 0 and 1
                     // give 1 / 2 - 0.5 * 0.5 = 0.25, a standard deviation of 0.5.
-                    variance = mean / Matrix_Size - tmp * tmp;
+                    variance = sumOfSquares / Matrix_Size - mean * mean;
                     stdev = Math.Sqrt(variance);
 
                     BoxPlotViewModel.Path = (directory + "\\SNM_Y_" + nameWithoutPathAndExtension + "\\Boxplot_Data.csv");
@@ -1447,12 +1436,12 @@ namespace TorriNia
                         sw.WriteLine();
                         sw.WriteLine("Duty Cycle Analysis:");
                         sw.WriteLine("----------------------");
-                        sw.WriteLine("mean: {0:F2}, STDV: {1:F2}", tmp, stdev);
+                        sw.WriteLine("mean: {0:F2}, STDV: {1:F2}", mean, stdev);
                         sw.WriteLine();
 
                         // Share of all cells whose duty cycle lies within Low_Range to High_Range,
                         // in percent.
-                        sw.WriteLine("The percentage of duty cycles in the range [{0:F1} to {1:F1}] where the NBTI degradation is minimum: {2:F0}%", Low_Range, High_Range, (double)calc * 100 / (Matrix_Size));
+                        sw.WriteLine("The percentage of duty cycles in the range [{0:F1} to {1:F1}] where the NBTI degradation is minimum: {2:F0}%", Low_Range, High_Range, (double)cellsInRange * 100 / (Matrix_Size));
 
 
                         printHistogram(sw);
