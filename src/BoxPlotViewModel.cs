@@ -122,9 +122,9 @@ namespace TorriNia
             using (StreamWriter stats = new StreamWriter(Path))
             {
                 // Generate the data values in a vertical line for each box
-                for (int CR = 0; CR < values.Count; CR++)
+                for (int bit = 0; bit < values.Count; bit++)
                 {   //create series (box) of actual bit
-                    var dcBitData = convertFloatsToDoubles(values[CR]); //convert float to double type
+                    var dcBitData = convertFloatsToDoubles(values[bit]); //convert float to double type
                     Array.Sort(dcBitData); //array sorting of DC data
 
                     //calculate values for this bit to be written via infobox
@@ -144,7 +144,7 @@ namespace TorriNia
 
                     // Generate the data values in a vertical line for each box
                     stats.WriteLine( //table (list) containing numerical information about ´bit-wise´ dc values
-                                    ";Bit {0}", CR);
+                                    ";Bit {0}", bit);
                     stats.WriteLine(
                                    "Min; {0:F2}", lowerWhisker);
                     stats.WriteLine(
@@ -161,7 +161,7 @@ namespace TorriNia
                     stats.WriteLine(); //space
 
                     series_BoxPlot.Items.Add(new BoxPlotItem(
-                      CR,
+                      bit,
                       lowerWhisker,
                       Q1,
                       MEDIAN,
@@ -182,12 +182,10 @@ namespace TorriNia
 
         private static double GetMedian(double[] values) //get median values
         {
-            double[] val_sort; // create new array
-            val_sort = values;
-            Array.Sort(val_sort);
-            int size = val_sort.Length;
-            if (size % 2 == 1) { return val_sort[((size - 1) / 2)]; }
-            else { return (0.5 * val_sort[size / 2]) + (0.5 * val_sort[(size / 2) - 1]); }
+            Array.Sort(values);
+            int size = values.Length;
+            if (size % 2 == 1) { return values[((size - 1) / 2)]; }
+            else { return (0.5 * values[size / 2]) + (0.5 * values[(size / 2) - 1]); }
         }
 
         private double GetAverage(double[] values) //get average values (new)
@@ -198,7 +196,7 @@ namespace TorriNia
             {
                 sum += (values[i]);
             }
-            return (sum = sum / values.Length);
+            return sum / values.Length;
         }
 
         //chart model overall

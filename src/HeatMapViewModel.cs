@@ -97,10 +97,6 @@ namespace TorriNia
                 heatmapDatas.Add(HeatmapAVGLower4);
                 heatmapDatas.Add(HeatmapAVGUpper4);
                 heatmapDatas.Add(HeatmapAVG);
-                for (int i = 0; i < heatmapDatas.Count; i++)
-                {
-                    heatmapDatas[i] = new double[width, height];
-                }
                 heatmapDatas[0] = SNM.HeatmapDataBit0;
                 heatmapDatas[1] = SNM.HeatmapDataBit1;
                 heatmapDatas[2] = SNM.HeatmapDataBit2;
@@ -116,7 +112,7 @@ namespace TorriNia
                 Console.WriteLine("HeatMapViewModel --> Selected Index: {0} Width: {1} Height: {2}", selectedIndex, width, height);
                 
 
-                PlotModel heatMap = new PlotModel();
+                PlotModel heatMap;
                 if (selectedIndex < 8)
                 {
                     heatMap = new PlotModel { Title = "Heatmap", Subtitle = "Bit " + MainWindow.ComboBoxBitNumberHeatmap.GetValue(selectedIndex) };

@@ -43,13 +43,11 @@ namespace TorriNia
                 LabelFormatString = "{0}"
             };
 
-            uint[] tmp = OccurencesOfDegradation;
-
             string[] labels = new string[6];
 
             for (int i = 0; i < 6; i++)
             {
-                series1.Items.Add(new ColumnItem { Value = (double)tmp[i] });
+                series1.Items.Add(new ColumnItem { Value = OccurencesOfDegradation[i] });
 
                 labels[i] = PercentageOfDegradation[i].ToString("0.00") + "%";
             }

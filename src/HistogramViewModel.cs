@@ -89,22 +89,22 @@ namespace TorriNia
                 LabelFormatString = "{0}"
             };
 
-            uint[] tmp = listOfLumaHistograms[selectedIndex];
+            uint[] selectedHistogram = listOfLumaHistograms[selectedIndex];
 
             int numOfBinsForThisBit = HistogramLumaDutycyclesBit0.Length;
             string[] labels = new string[numOfBinsForThisBit];
 
             for (int i = 0; i < numOfBinsForThisBit; i++)
             {
-                series1.Items.Add(new ColumnItem { Value = (double)tmp[i] });
+                series1.Items.Add(new ColumnItem { Value = selectedHistogram[i] });
 
                 if(i != (numOfBinsForThisBit - 1))
                 {
-                    labels[i] = "[" + Math.Round((double)i / numOfBinsForThisBit, 2) + " - " + Math.Round((i + (double)1) / numOfBinsForThisBit, 2) + ")";
+                    labels[i] = "[" + Math.Round((double)i / numOfBinsForThisBit, 2) + " - " + Math.Round((i + 1.0) / numOfBinsForThisBit, 2) + ")";
                 }
                 else
                 {
-                    labels[i] = "[" + Math.Round((double)i / numOfBinsForThisBit, 2) + " - " + Math.Round((i + (double)1)/ numOfBinsForThisBit, 2) + "]";
+                    labels[i] = "[" + Math.Round((double)i / numOfBinsForThisBit, 2) + " - " + Math.Round((i + 1.0)/ numOfBinsForThisBit, 2) + "]";
                 }
             }
 
