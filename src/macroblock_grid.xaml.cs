@@ -214,8 +214,8 @@ namespace TorriNia
                 {
                     for (int widthPixel = 0; widthPixel < GridWidth; widthPixel += 64)
                     {
-                        double y = (double)(heightPixel + 0.5 + 63);
-                        double x = (double)(widthPixel + 0.5 + 63);
+                        double y = heightPixel + 0.5 + 63;
+                        double x = widthPixel + 0.5 + 63;
 
                         //Just checking for size pixels
                         if (y < GridHeight)
@@ -245,8 +245,8 @@ namespace TorriNia
                 {
                     for (int widthPixel = 0; widthPixel < GridWidth; widthPixel += 32)
                     {
-                        double y = (double)(heightPixel + 0.5 + 31);
-                        double x = (double)(widthPixel + 0.5 + 31);
+                        double y = heightPixel + 0.5 + 31;
+                        double x = widthPixel + 0.5 + 31;
 
                         //Just checking for size pixels
                         if (y < GridHeight)
@@ -276,8 +276,8 @@ namespace TorriNia
                 {
                     for (int widthPixel = 0; widthPixel < GridWidth; widthPixel += 16)
                     {
-                        double y = (double)(heightPixel + 0.5 + 15);
-                        double x = (double)(widthPixel + 0.5 + 15);
+                        double y = heightPixel + 0.5 + 15;
+                        double x = widthPixel + 0.5 + 15;
 
                         //Just checking for size pixels
                         if (y < GridHeight)
