@@ -550,12 +550,12 @@ namespace TorriNia
                     IndividualMemorySize = DefaultMemoryWidth * DefaultMemoryHeight;
 
                     // error bound
-                    double c = 0.01;
+                    double errorBound = 0.01;
 
                     // check if file is a luma file
-                    double numberOfFrames = fi.Length / (double)(DefaultMemoryWidth * DefaultMemoryHeight * 3.0 / 2.0);
+                    double numberOfFrames = fi.Length / (DefaultMemoryWidth * DefaultMemoryHeight * 3.0 / 2.0);
 
-                    if (numberOfFrames % 1 < c)
+                    if (numberOfFrames % 1 < errorBound)
                     {
                         isLumaBySize = false;
                     }
@@ -779,9 +779,9 @@ namespace TorriNia
 
                     // Create a file stream for saving image
                     BitmapEncoder encoder = new BmpBitmapEncoder();
-                    string filename = dialog.FileName.Substring(dialog.FileName.LastIndexOf('.'));
+                    string extension = dialog.FileName.Substring(dialog.FileName.LastIndexOf('.'));
 
-                    switch (filename.ToLower())
+                    switch (extension.ToLower())
                     {
                         case ".jpg":
                             encoder = new JpegBitmapEncoder();
@@ -825,7 +825,7 @@ namespace TorriNia
             printDlg.PageRangeSelection = PageRangeSelection.AllPages;
             printDlg.UserPageRangeEnabled = true;
 
-            Boolean? print = printDlg.ShowDialog();
+            printDlg.ShowDialog();
         }
 
         /// <summary>
