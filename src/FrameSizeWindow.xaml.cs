@@ -15,7 +15,7 @@ namespace TorriNia
         /// </summary>
         private int width;
         private int height;
-        private int CIF_accessor;
+        private int CIF_selector;
         private int _16_9_selector;
         private int _16_10_selector;
         private int _3_2_selector;
@@ -322,51 +322,51 @@ namespace TorriNia
 
             if (filename.Contains("subqcif") || filename.Contains("sub-qcif") || filename.Contains("sqcif") || filename.Contains("SUBQCIF") || filename.Contains("SUB-QCIF") || filename.Contains("SQCIF"))
             {
-                CIF_accessor = 0;
+                CIF_selector = 0;
             }
             else if (filename.Contains("qsif") || filename.Contains("QSIF"))
             {
-                CIF_accessor = 1;
+                CIF_selector = 1;
             }
             else if (filename.Contains("qcif+") || filename.Contains("qcif_plus") || filename.Contains("QCIF+") || filename.Contains("QCIF_plus"))
             {
-                CIF_accessor = 3;
+                CIF_selector = 3;
             }
             else if (filename.Contains("qcif") || filename.Contains("QCIF"))
             {
-                CIF_accessor = 2;
+                CIF_selector = 2;
             }
             else if (filename.Contains("2cif") || filename.Contains("2CIF"))
             {
-                CIF_accessor = 6;
+                CIF_selector = 6;
             }
             else if (filename.Contains("dcif") || filename.Contains("DCIF"))
             {
-                CIF_accessor = 7;
+                CIF_selector = 7;
             }
             else if (filename.Contains("4sif") || filename.Contains("4SIF"))
             {
-                CIF_accessor = 8;
+                CIF_selector = 8;
             }
             else if (filename.Contains("4cif") || filename.Contains("4CIF"))
             {
-                CIF_accessor = 9;
+                CIF_selector = 9;
             }
             else if (filename.Contains("9cif") || filename.Contains("9CIF"))
             {
-                CIF_accessor = 10;
+                CIF_selector = 10;
             }
             else if (filename.Contains("16cif") || filename.Contains("16CIF"))
             {
-                CIF_accessor = 11;
+                CIF_selector = 11;
             }
             else if (filename.Contains("sif") || filename.Contains("SIF"))
             {
-                CIF_accessor = 4;
+                CIF_selector = 4;
             }
             else if (filename.Contains("cif") || filename.Contains("CIF"))
             {
-                CIF_accessor = 5;
+                CIF_selector = 5;
             }
             else if (filename.Contains("WVGA") || filename.Contains("wvga"))
             {
@@ -489,11 +489,9 @@ namespace TorriNia
                         if (i != j)
                         {
                             string str_width = filename.Substring(j + 1, i - j - 1);
-                            int temp_width = 0;
-
                             try
                             {
-                                temp_width = int.Parse(str_width);
+                                width = int.Parse(str_width);
                             }
                             catch (Exception)
                             {
@@ -501,27 +499,21 @@ namespace TorriNia
                                 continue;
                             }
 
-                            width = temp_width;
-
                             //search the height
                             j = i + 1;
                             for (; j < filename.Length && Char.IsDigit(filename[j]); j++) ; //finding the number.
                             if (i != j)
                             {
                                 string str_height = filename.Substring(i + 1, j - i - 1);
-                                int temp_height = 0;
-
                                 try 
                                 {
-                                    temp_height = int.Parse(str_height);
+                                    height = int.Parse(str_height);
                                 }
                                 catch (Exception)
                                 {
                                     //not a real number
                                     continue;
                                 }
-
-                                height = temp_height;
 
                                 //if width and height are not 0, everything is ok, break everything
                                 if (height != 0 && width != 0)
@@ -542,16 +534,16 @@ namespace TorriNia
                 {
                     if (width == CIF_Width[i] && height == CIF_Height[i])
                     {
-                        CIF_accessor = i;
+                        CIF_selector = i;
 
                         //everything is set, quit everything
                         radioButtonCIF.IsChecked = true;
 
                         ResolutionComboBox.ItemsSource = CIF_Names;
-                        ResolutionComboBox.Text = CIF_Names[CIF_accessor];
+                        ResolutionComboBox.Text = CIF_Names[CIF_selector];
 
-                        WidthTextBox.Text = CIF_Width[CIF_accessor].ToString();
-                        HeightTextBox.Text = CIF_Height[CIF_accessor].ToString();
+                        WidthTextBox.Text = CIF_Width[CIF_selector].ToString();
+                        HeightTextBox.Text = CIF_Height[CIF_selector].ToString();
 
                         return;
                     }
@@ -673,10 +665,10 @@ namespace TorriNia
             radioButtonCIF.IsChecked = true;
 
             ResolutionComboBox.ItemsSource = CIF_Names;
-            ResolutionComboBox.Text = CIF_Names[CIF_accessor];
+            ResolutionComboBox.Text = CIF_Names[CIF_selector];
 
-            WidthTextBox.Text = CIF_Width[CIF_accessor].ToString();
-            HeightTextBox.Text = CIF_Height[CIF_accessor].ToString();
+            WidthTextBox.Text = CIF_Width[CIF_selector].ToString();
+            HeightTextBox.Text = CIF_Height[CIF_selector].ToString();
         }
 
         //show the selected 16:9 resolution
