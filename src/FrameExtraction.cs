@@ -47,9 +47,7 @@ namespace TorriNia
             {
                 FileInfo F = new FileInfo(Path); //file path gets analyzed
                 string video_path = System.IO.Path.GetDirectoryName(Path); //directory path
-                string source_name = F.Name; //file name
                 string source_extension = F.Extension; //file endung
-                long source_length = F.Length; //file laenge
                 string source_name_without_extension = System.IO.Path.GetFileNameWithoutExtension(Path); //file name without file extension
 
                 Console.WriteLine(TotalFrames);
@@ -83,7 +81,7 @@ namespace TorriNia
                     { //real frame number % number of frame to skip
                         if (skip == 1 || i % (Skip) == 1) //if skip = 1 -> all frames shoud be extracted
                         {
-                            number_of_frames += (1);
+                            number_of_frames += 1;
                         }
                     }
                     Console.WriteLine("Frames to be extracted: {0}", number_of_frames);
